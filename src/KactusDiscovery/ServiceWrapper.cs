@@ -6,7 +6,7 @@ namespace KactusDiscovery
     {
         public ServiceWrapper(string valueA, string valueB)
         {
-            ChannelFactory<T> factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None), new EndpointAddress("net.tcp://" + valueA + ":" + valueB + "/"));
+            ChannelFactory<T> factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.Transport), new EndpointAddress("net.tcp://" + valueA + ":" + valueB + "/"));
             KnownTypesSerializerBehavior.Apply(factory.Endpoint);
             this.Channel = factory.CreateChannel();
         }

@@ -22,7 +22,7 @@ namespace AppServer
         public static AppServerHost Start(int port)
         {
             AppServerHost host = new AppServerHost();
-            ServiceEndpoint endpoint = host.AddServiceEndpoint(typeof(IAppServerService), new NetTcpBinding(SecurityMode.None), "net.tcp://localhost:" + port + "/");
+            ServiceEndpoint endpoint = host.AddServiceEndpoint(typeof(IAppServerService), new NetTcpBinding(SecurityMode.Transport), "net.tcp://localhost:" + port + "/");
             KnownTypesSerializerBehavior.Apply(endpoint);
             using (DbCommand command = host.Database.CreateCommand())
             {
