@@ -482,13 +482,13 @@ namespace KBpPcevaBD
             {
                 p_data_out = 0;
                 p_txtError = exception2.Message;
-                return 0;
+                return 1;
             }
             catch (TimeoutException exception3)
             {
                 p_data_out = 0;
                 p_txtError = exception3.Message;
-                return 0;
+                return 1;
             }
             catch (Exception exception4)
             {

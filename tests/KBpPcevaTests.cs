@@ -26,6 +26,16 @@ namespace KBpPcevaBD.Tests
         }
 
         [Fact]
+        public void ProgramLogin_SinServidorDevuelveUnoYElTexto()
+        {
+            object datos;
+            string error;
+            this.servidor.Abort();
+            Assert.Equal(1, this.componente.ProgramLogin(new object[] { "luis", "clave" }, out datos, out error));
+            Assert.NotEmpty(error);
+        }
+
+        [Fact]
         public void BuscarPathProgramaArreglo_UsaLaEmpresaAsignada()
         {
             object rutas;
