@@ -14,6 +14,6 @@ namespace KBpPcevaBD
         int Generic(object pDataIN, out object pDataOUT);
         int GenerarRMT(object pDataIN);
         int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string host, string port);
     }
 }
