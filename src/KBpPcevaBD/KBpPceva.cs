@@ -268,8 +268,7 @@ namespace KBpPcevaBD
         {
             try
             {
-                object[] objArray = (object[]) pDataIN;
-                this.com.AsignaEmpresa(objArray);
+                this.com.AsignaEmpresa((object[]) pDataIN);
             }
             catch (FaultException exception)
             {
@@ -317,10 +316,9 @@ namespace KBpPcevaBD
         {
             try
             {
-                object[] objArray = (object[]) pArrPrograma;
-                object[] objArray2 = null;
-                this.com.BuscarPathProgramaArreglo(objArray, pStParams, pStTipUsua, pStCodUsua, out objArray2);
-                pDataOUT = objArray2;
+                object[] dataOut;
+                this.com.BuscarPathProgramaArreglo((object[]) pArrPrograma, pStParams, pStTipUsua, pStCodUsua, out dataOut);
+                pDataOUT = dataOut;
             }
             catch (FaultException exception)
             {
@@ -344,10 +342,9 @@ namespace KBpPcevaBD
         {
             try
             {
-                object[] objArray = (object[]) pDataIN;
-                object[] objArray2 = null;
-                int num = this.com.EjecutarSQL(objArray, out objArray2, out pStError);
-                pDataOUT = objArray2;
+                object[] dataOut;
+                int num = this.com.EjecutarSQL((object[]) pDataIN, out dataOut, out pStError);
+                pDataOUT = dataOut;
                 return num;
             }
             catch (FaultException exception)
@@ -357,20 +354,18 @@ namespace KBpPcevaBD
             catch (CommunicationException)
             {
                 this.InicializaServer();
-                object[] objArray3 = (object[]) pDataIN;
-                object[] objArray4 = null;
-                int num2 = this.com.EjecutarSQL(objArray3, out objArray4, out pStError);
-                pDataOUT = objArray4;
-                return num2;
+                object[] dataOut;
+                int num = this.com.EjecutarSQL((object[]) pDataIN, out dataOut, out pStError);
+                pDataOUT = dataOut;
+                return num;
             }
             catch (TimeoutException)
             {
                 this.InicializaServer();
-                object[] objArray5 = (object[]) pDataIN;
-                object[] objArray6 = null;
-                int num3 = this.com.EjecutarSQL(objArray5, out objArray6, out pStError);
-                pDataOUT = objArray6;
-                return num3;
+                object[] dataOut;
+                int num = this.com.EjecutarSQL((object[]) pDataIN, out dataOut, out pStError);
+                pDataOUT = dataOut;
+                return num;
             }
             catch (Exception exception2)
             {
@@ -418,8 +413,7 @@ namespace KBpPcevaBD
         {
             try
             {
-                object[] objArray = (object[]) pDataIN;
-                return this.com.GenerarRMT(objArray);
+                return this.com.GenerarRMT((object[]) pDataIN);
             }
             catch (FaultException exception)
             {
@@ -468,9 +462,8 @@ namespace KBpPcevaBD
             try
             {
                 this.g_data_in = p_data_in;
-                object[] pDataIN = (object[]) p_data_in;
                 object[] pDataOUT = null;
-                int num = this.com.ProgramLogin(pDataIN, out pDataOUT, out p_txtError);
+                int num = this.com.ProgramLogin((object[]) p_data_in, out pDataOUT, out p_txtError);
                 p_data_out = pDataOUT;
                 return num;
             }
